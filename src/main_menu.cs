@@ -255,7 +255,7 @@ public class main_menu : MonoBehaviour
 		//main menu
 	    if(is_level_selection == false && is_quit_dia == false && is_mission_selection == false && is_store_prompt == false && is_setting == false)
 		{
-			GUI.DrawTexture(new Rect(0,0,1280,800),bg);
+			GUI.DrawTexture(new Rect(0,0,native_width,native_height),bg);
 
 			//fill banner background
 			GUI.DrawTexture(topBarR,topBar);		//fill top
@@ -337,7 +337,7 @@ public class main_menu : MonoBehaviour
 		//settings
 		if(is_setting)
 		{
-			GUI.DrawTexture(new Rect(0,0,1280,800),bg);
+			GUI.DrawTexture(new Rect(0,0,native_width,native_height),bg);
 
 			GUI.DrawTexture(settings_bgR,settings_bg);
 
@@ -435,7 +435,7 @@ public class main_menu : MonoBehaviour
 		//mission selection
 		if(is_mission_selection)
 		{
-			GUI.DrawTexture(new Rect(0,0,1280,800),mission_selection_bg);
+			GUI.DrawTexture(new Rect(0,0,native_width,native_height),mission_selection_bg);
 
 			//fill banner background
 			GUI.DrawTexture(topBarR,topBar);		//fill top
@@ -480,7 +480,7 @@ public class main_menu : MonoBehaviour
 		//level selection
 		if(is_level_selection)
 		{
-			GUI.DrawTexture(new Rect(0,0,1280,800),level_selection_bg);
+			GUI.DrawTexture(new Rect(0,0,native_width,native_height),level_selection_bg);
 
 			//fill banner background
 			GUI.DrawTexture(topBarR,topBar);		//fill top
@@ -533,7 +533,7 @@ public class main_menu : MonoBehaviour
 		///shield selection
 		if(is_shield_selection)
 		{
-			GUI.DrawTexture(new Rect(0,0,1280,800),bg);
+			GUI.DrawTexture(new Rect(0,0,native_width,native_height),bg);
 			for(int i = 0; i < shield_count_array.Length; i++)
 			{
 				if(GUI.Button(shield_btnR[i],"",shield_btn[i]))
@@ -585,7 +585,7 @@ public class main_menu : MonoBehaviour
 		//store prompt
 		if(is_store_prompt)
 		{
-			GUI.DrawTexture(new Rect(0,0,1280,800),bg);
+			GUI.DrawTexture(new Rect(0,0,native_width,native_height),bg);
 			GUI.DrawTexture(store_prompt_bgR,store_propmt_bg);
 
 			//yes button
