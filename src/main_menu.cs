@@ -612,8 +612,7 @@ public class main_menu : MonoBehaviour
 
 	IEnumerator load_level()
 	{
-		AsyncOperation async = Application.LoadLevelAsync("GamePlay");
-		yield return async;
+		yield return Application.LoadLevelAsync("GamePlay");
 	}
 
 	public void get_shield_count_array() // initialise shield info in player preference
